@@ -7,7 +7,7 @@
 
 static int portOpen;
 static int powerSwitch;
-static float voltag;
+static float voltagSet;
 
 int InitSerialPort(unsigned char com)
 {
@@ -33,13 +33,13 @@ int SetPowerSwitch(int state)
 int ReadVoltag_set(float *readVoltag)
 {
     if (portOpen)
-        *readVoltag = voltag;
+        *readVoltag = voltagSet;
     return portOpen;
 }
 
-int SetVoltag(float voltag_)
+int SetVoltag(float voltag)
 {
     if (portOpen)
-        voltag = voltag_;
+        voltagSet = voltag;
     return portOpen;
 }
